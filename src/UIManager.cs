@@ -150,7 +150,7 @@ public class UIManager : tk2dUIBaseDemoController {
         PlayerPrefs.SetString("LivesRemain", "NotSelected");
         PlayerPrefs.SetString("UnderMin", "NotSelected");
         PlayerPrefs.SetString("UmissUloose", "Selected");
-        PlayerPrefs.SetString("x", "NotSelected");
+        PlayerPrefs.SetString("Tutorial", "NotSelected");
         RealPlayer.GetComponent<Animator>().SetBool("isIdle", true);
         HideWindow(UI_Mode);
         ShowWindow(UI_Play);
@@ -210,6 +210,7 @@ public class UIManager : tk2dUIBaseDemoController {
         BallScript.BallLeft = 5;
         BasketBallPlayer2.isGameOver = false;
         BallScript.scoreCount = 0;
+        PlayerPrefs.SetString("isRestart", "True");
         Application.LoadLevel("BasketBallNew");
 
     }
