@@ -64,9 +64,11 @@ public class GameTests
     [Fact]
     public void MissAndYouLoseEndsTheGameAtTheFirstMiss()
     {
-        var r = Play(Menu + "\nOnUmissUloose\nswipe 0 400\nwait 4");
-        Assert.Contains("stop Music", r[4]);
-        Assert.StartsWith("[BasketBallNew] UI_GameComplete", Status(r[4]));
+        // After a tutorial left by Back, the mode's 20th basket ends nothing.
+        var r = Play(Menu + "\nOnTutorial\nOnBack\n" + Menu + "\nOnUmissUloose\n" + Repeat("swipe 0 240\nwait 4", 20) + "\nswipe 0 400\nwait 4");
+        Assert.Equal("[BasketBallNew] UI_Play BallLeft=20 TimerControl=", Status(r[46]));
+        Assert.Contains("stop Music", r[48]);
+        Assert.StartsWith("[BasketBallNew] UI_GameComplete", Status(r[48]));
     }
 
     [Fact]
