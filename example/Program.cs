@@ -152,10 +152,12 @@ public static class Program
         net.gameObject.tag = "Net";
         floor = new GameObject("Floor") { tag = "Floor" }.AddComponent<Collider>();
 
+        // The prefabs are inactive objects, out of play until the pool or Instantiate clones them.
+        var particle = new GameObject("Particle");
+        particle.SetActive(false);
         var ball = new GameObject("Ball");
         ball.SetActive(false);
-        ball.AddComponent<BallScript>().ParticleEffect = new GameObject("Particle");
-        ball.GetComponent<BallScript>().ParticleEffect.SetActive(false);
+        ball.AddComponent<BallScript>().ParticleEffect = particle;
         ball.AddComponent<Rigidbody>().isKinematic = true;
         ball.AddComponent<AudioSource>();
         PoolManager.Pools["Ball"] = new SpawnPool();

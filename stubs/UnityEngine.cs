@@ -33,7 +33,6 @@ namespace UnityEngine
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-        public override string ToString() { return $"({x:0.00}, {y:0.00}, {z:0.00})"; }
     }
 
     public struct Quaternion
@@ -323,7 +322,7 @@ namespace UnityEngine
 
         public static void Load(int index)
         {
-            foreach (var b in Behaviours(o => true)) b.Call("OnDisable");
+            foreach (var b in Behaviours(o => o.live).Where(b => b.started)) b.Call("OnDisable");
             objects.Clear();
             scene = levels[index].name;
             levels[index].build();

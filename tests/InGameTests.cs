@@ -3,7 +3,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The game scene in this process, for the calls that no button reaches.
+// The game scene in this process: the calls that no button reaches, and the shooter's spot, which
+// no status line shows.
 public class InGameTests
 {
     readonly StringWriter output = new StringWriter();
@@ -23,7 +24,7 @@ public class InGameTests
         Run("OnTutorial", "swipe 0 240", "wait 4");
         Assert.Contains("sound Hit", output.ToString());
         Assert.EndsWith("UI_Play BallLeft=1 TimerControl=", output.ToString().TrimEnd());
-        Assert.Equal(new Vector3(-5, 0, -10).ToString(), BasketBallPlayer2.instance.transform.position.ToString());
+        Assert.Equal(new Vector3(-5, 0, -10), BasketBallPlayer2.instance.transform.position);
     }
 
     [Fact]
@@ -34,7 +35,7 @@ public class InGameTests
         var before = camera.position;
         MyCamera.instance.Shake();
         Assert.Contains("vibrate", Run("wait 0.1"));
-        Assert.NotEqual(before.ToString(), camera.position.ToString());
+        Assert.NotEqual(before, camera.position);
 
         var y = camera.position.y;
         MyCamera.instance.Follow();
