@@ -95,7 +95,7 @@ public class MyCamera : MonoBehaviour
 
     public void SmoothFollow()
     {
-        StopCoroutine("SmoothPos");
+        StopAllCoroutines();
         targetPos = Global.TARGET.transform.position;
         targetPos.y += 25;
         StartCoroutine(Smooth(0.6f, 0.3f, 5));

@@ -118,8 +118,8 @@ public class UIManager : tk2dUIBaseDemoController {
             Tute_Window.SetActive(true);
             Global.CAN_SWIPE = false;
         }
-        // Back key pauses only while playing, not on the home or mode screens.
-        if (Input.GetKey(KeyCode.Escape) && !UI_Home.gameObject.activeSelf && !UI_Mode.gameObject.activeSelf)
+        // Back key pauses only while playing, not on the home, mode, game-complete or tutorial screens.
+        if (Input.GetKey(KeyCode.Escape) && !UI_Home.gameObject.activeSelf && !UI_Mode.gameObject.activeSelf && !UI_GameComplete.gameObject.activeSelf && !Tute_Window.activeSelf)
         {
             OnPause();
         }

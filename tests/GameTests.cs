@@ -73,18 +73,21 @@ public class GameTests
     [Fact]
     public void TheMinuteCountsDownAndEndsTheGame()
     {
-        var r = Play(Menu + "\nOnUnderMin\nwait 5\nwait 54.5\nwait 1");
+        var r = Play(Menu + "\nOnUnderMin\nwait 5\nwait 54.5\nwait 1\nescape");
         Assert.Matches("UI_Play BallLeft=0 TimerControl=5[45]$", Status(r[3]));
         Assert.EndsWith("UI_Play BallLeft=0 TimerControl=0", Status(r[4]));
         Assert.StartsWith("[BasketBallNew] UI_GameComplete", Status(r[5]));
+        // The back key opens no pause window over the end screen.
+        Assert.Equal("[BasketBallNew] UI_GameComplete BallLeft=0 TimerControl=0", Status(r[6]));
     }
 
     [Fact]
     public void TheTwentiethTutorialBasketShowsTheTutorialWindow()
     {
-        var r = Play(Menu + "\nOnTutorial\n" + Repeat("swipe 0 240\nwait 4", 20));
+        var r = Play(Menu + "\nOnTutorial\n" + Repeat("swipe 0 240\nwait 4", 20) + "\nescape");
         Assert.EndsWith("UI_Play BallLeft=19 TimerControl=", Status(r[40]));
         Assert.Equal("[BasketBallNew] Tute_Window BallLeft=20 TimerControl=", Status(r[42]));
+        Assert.Equal("[BasketBallNew] Tute_Window BallLeft=20 TimerControl=", Status(r[43]));
     }
 
     [Fact]
