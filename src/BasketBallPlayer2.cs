@@ -109,18 +109,18 @@ public class BasketBallPlayer2 : MonoBehaviour {
 
         // Speed from the projectile range formula v = sqrt(d*g / sin 2a); at 45 degrees sin 2a is
         // 1, so v = sqrt(d*9.81).
-        float t = Mathf.Sqrt((Mathf.Abs(horizontalDistance * Physics.gravity.y)) / Mathf.Sin(2 * a));
-        if (angle > 45) t+=angle / 45 - .75f;
+        float speed = Mathf.Sqrt((Mathf.Abs(horizontalDistance * Physics.gravity.y)) / Mathf.Sin(2 * a));
+        if (angle > 45) speed+=angle / 45 - .75f;
 
         // Power far from 1 changes speed by 40% of the offset, e.g. 1.15 gives +6%; near 1 only 5%
         // of it, so close swipes still score.
         if (shootPower > 1.08f || shootPower < 0.9f)
-            t += t * 0.4f * (shootPower - 1);
+            speed += speed * 0.4f * (shootPower - 1);
         else
-            t += t * 0.05f * (shootPower - 1);
-        // Direction is normalized, so the speed comes only from t; the altered y and x only change
-        // the heading.
-        return t * direction.normalized;
+            speed += speed * 0.05f * (shootPower - 1);
+        // Direction is normalized, so the length comes only from speed; the altered y and x only
+        // change the heading.
+        return speed * direction.normalized;
     }
 
     void ShootTheBall(float shootPower, float rightAngle)

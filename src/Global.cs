@@ -7,20 +7,20 @@ public class Global {
     public static Transform TARGET;
     public static Animation PARTICLE;
 
-    public static bool flag = true;
+    public static bool clearModesOnStart = true;
     /// <summary>
-    /// Clears all mode keys once per flag cycle; OnMenu sets the flag again so the next scene load
-    /// resets them.
+    /// Clears all mode keys once while clearModesOnStart is set; OnMenu sets it again so the next
+    /// scene load resets them.
     /// </summary>
     public static void OnStart()
     {
-        if (flag)
+        if (clearModesOnStart)
         {
             PlayerPrefs.SetString("LivesRemain","NotSelected");
             PlayerPrefs.SetString("UnderMin","NotSelected");
             PlayerPrefs.SetString("UmissUloose","NotSelected");
             PlayerPrefs.SetString("Tutorial", "NotSelected");
-            flag=false;
+            clearModesOnStart=false;
         }
 
     }

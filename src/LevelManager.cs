@@ -5,7 +5,7 @@ public class LevelManager : MonoBehaviour {
     public TextMesh BallLeft;
     public TextMesh TimerControl;
     public static float timer;
-    public static float t;
+    public static float startTime;
     public static Transform currentBall;
     public Transform ballRef;
     private bool onetime;
@@ -20,17 +20,17 @@ public class LevelManager : MonoBehaviour {
     void Update()
     {
          
-        // t is the mode start time and timer its length, both set by UIManager; display is floored
-        // seconds left.
-        if (PlayerPrefs.GetString("UnderMin") == "Selected"  && Time.time - t < timer)
+        // startTime is the mode start time and timer its length, both set by UIManager; display is
+        // floored seconds left.
+        if (PlayerPrefs.GetString("UnderMin") == "Selected"  && Time.time - startTime < timer)
         {
             
-            TimerControl.text = ((int)(timer - (Time.time - t))).ToString();
+            TimerControl.text = ((int)(timer - (Time.time - startTime))).ToString();
         }
         
         // onetime stops the game-over flag from being raised again every frame after time runs
         // out.
-        if ((Time.time - t >= timer) && PlayerPrefs.GetString("UnderMin")=="Selected" && onetime)
+        if ((Time.time - startTime >= timer) && PlayerPrefs.GetString("UnderMin")=="Selected" && onetime)
         {
             
             onetime=false;

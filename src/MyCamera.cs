@@ -41,10 +41,10 @@ public class MyCamera : MonoBehaviour
         if (!follow) return;
 
         Vector3 lookDirection = target.position - mTrans.position;
-        Quaternion LookRotation = Quaternion.LookRotation(lookDirection);
+        Quaternion lookRotation = Quaternion.LookRotation(lookDirection);
         // Turn fraction is capped at 1, so a long frame snaps to the look rotation instead of
         // overshooting.
-        mTrans.rotation = Quaternion.Slerp(mTrans.rotation, LookRotation, Mathf.Clamp01(speed * Time.deltaTime));
+        mTrans.rotation = Quaternion.Slerp(mTrans.rotation, lookRotation, Mathf.Clamp01(speed * Time.deltaTime));
 
         // smoothDamp is changed over time by Smooth, so the follow speed eases in rather than
         // staying fixed.

@@ -44,9 +44,9 @@ public class TouchInput : MonoBehaviour
         }
     }
 
-    void OnPress(bool flag)
+    void OnPress(bool isPressed)
     {
-        if (flag)
+        if (isPressed)
         {
             isSwiped = false;
             isDrag = true;

@@ -41,13 +41,13 @@ public class UIManager : tk2dUIBaseDemoController {
             {
                 // Timer mode restarts its 60 s clock from this scene's load.
                 LevelManager.timer = 60;
-                LevelManager.t = Time.time;
+                LevelManager.startTime = Time.time;
             }
        
             if (RealPlayer.gameObject.CompareTag("BasketBallPlayer2"))
             {
 
-                StartCoroutine(playerIdel());
+                StartCoroutine(playerIdle());
 
             }
 
@@ -64,7 +64,7 @@ public class UIManager : tk2dUIBaseDemoController {
 
 
     }
-    IEnumerator playerIdel()
+    IEnumerator playerIdle()
     {
 
         yield return new WaitForSeconds(0.2F);
@@ -168,7 +168,7 @@ public class UIManager : tk2dUIBaseDemoController {
         ShowWindow(UI_Play);
         Global.CAN_SWIPE = true;
         LevelManager.timer = 60f;
-        LevelManager.t = Time.time;
+        LevelManager.startTime = Time.time;
 
     }
 
@@ -227,7 +227,7 @@ public class UIManager : tk2dUIBaseDemoController {
 
         Global.CAN_SWIPE = true;
         // Setting the flag lets the next Global.OnStart clear the saved mode.
-        Global.flag = true;
+        Global.clearModesOnStart = true;
         Time.timeScale = 1;
         BallScript.BallLeft = 5;
         BasketBallPlayer2.isGameOver = false;
