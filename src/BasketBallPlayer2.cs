@@ -143,9 +143,8 @@ public class BasketBallPlayer2 : MonoBehaviour {
     {
         GetComponent<Animator>().SetBool("takeAim", false);
         Global.CAN_SWIPE = true;
-        Transform now = PoolManager.Pools["Ball"].Spawn(ballRef, initialBallTransform.position, Quaternion.identity);
+        currentBall = PoolManager.Pools["Ball"].Spawn(ballRef, initialBallTransform.position, Quaternion.identity);
         isParented = true;
-        currentBall = now;
         currentBall.GetComponent<Rigidbody>().isKinematic = true;
         currentBall.position = initialBallTransform.position;
         MyCamera.instance.Reset(new Vector3(transform.position.x, transform.position.y + 7, transform.position.z));

@@ -96,7 +96,7 @@ public class MyCamera : MonoBehaviour
     public void SmoothFollow()
     {
         StopAllCoroutines();
-        targetPos = Global.TARGET.transform.position;
+        targetPos = Global.TARGET.position;
         targetPos.y += 25;
         StartCoroutine(Smooth(0.6f, 0.3f, 5));
         StartCoroutine(SmoothPos(25, -10, 5));

@@ -74,7 +74,7 @@ public class TouchInput : MonoBehaviour
             rightAngle = (Screen.width + difference.x) / (Screen.width);
             rightAngle = (rightAngle > 1) ? rightAngle - 1 : -1 + rightAngle;
 
-            rightAngle = Mathf.Clamp(rightAngle, -0.4f, 0.4f); ;
+            rightAngle = Mathf.Clamp(rightAngle, -0.4f, 0.4f);
             if (onSwipe != null && Global.CAN_SWIPE) onSwipe(shootPower,rightAngle);
         }
     }
