@@ -70,7 +70,7 @@ public class MyCamera : MonoBehaviour
         StopAllCoroutines();
         mTrans.position = position;
         mTrans.LookAt(Global.TARGET);
-        // From the given point: 14 back, 0.8 to the left in two steps, and 1 down before aiming
+        // From the given point: 14 back, 0.8 to the right in two steps, and 1 down before aiming
         // again.
         mTrans.position -= mTrans.rotation * Vector3.forward * 14;
         mTrans.position -= mTrans.rotation * (-Vector3.right) * 0.4f;
